@@ -14,8 +14,8 @@ namespace phototime
         private bool IsPicture(FileStream fs)
         {
             bool isPictures = false;
-            // An empty file cannot be classified by its header, so it counts as not a picture.
-            if (fs.Length > 0)          //如果文件大小大于0，也就是说，文件不为空，空文件什么格式都有可能
+            // A file shorter than the two header bytes cannot be classified, so it counts as not a picture.
+            if (fs.Length > 1)          //如果文件大小大于1，也就是说，文件头的两个字节都在，空文件什么格式都有可能
             {
                 BinaryReader br = new BinaryReader(fs);
                 String fileclass = "";
