@@ -24,13 +24,18 @@ public class MainFormTests : IDisposable
    new LoadingForm(f).ShowDialog();
   }
   string Cell(int row, int column) { return f.GxslistView1.Items[row].SubItems[column].Text; }
-  // Answers the duplicate question that LoadingForm's worker thread asks.
+  // Answers the duplicate question that LoadingForm's worker thread asks, once it is on the screen:
+  // Mono's message box hangs when it is closed while it is still being mapped.
   void Answer(DialogResult result) {
    new Thread(() => {
     for (int i = 0; i < 200; i++) {
      Thread.Sleep(50);
      try {
-      foreach (Form form in Application.OpenForms) if (form.Text == "操作提示") { form.BeginInvoke((Action)(() => form.DialogResult = result)); return; }
+      foreach (Form form in Application.OpenForms) if (form.Text == "操作提示" && form.Visible) {
+       Thread.Sleep(500);
+       form.BeginInvoke((Action)(() => form.DialogResult = result));
+       return;
+      }
      } catch (InvalidOperationException) { }
     }
    }) { IsBackground = true }.Start();
