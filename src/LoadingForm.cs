@@ -36,19 +36,22 @@ public class LoadingForm : Form
    F1 = Loading;
   }
   public void fileThread() {
-   Control.CheckForIllegalCrossThreadCalls  = false; 
-   label1.Text = "正在分析文件";
+   // The files are read on this worker thread; every change to a window runs on the window's own
+   // thread through Invoke.
+   Invoke((MethodInvoker)delegate { label1.Text = "正在分析文件"; });
    int list = F1.OFD.SafeFileNames.Count();
    // Reading the names fills the first half of the bar and analysing fills the second. With 4
    // files, values 1..4 show 25..100% here and 5..8 show 62..150% below.
-   progressBar1.Maximum = list*2;
+   Invoke((MethodInvoker)delegate { progressBar1.Maximum = list*2; });
    string[] fname = new string[list];
    int n=0;
    for(int j=0; j<list; j++){
     fname[j] = F1.OFD.FileNames[j];
+    Invoke((MethodInvoker)delegate {
     progressBar1.Value = j+1;
     // Integer math: j=0 of 3 files gives 1*50/3 = 16%.
     label3.Text = ((j+1)*50/list).ToString()+"%";
+    });
    }
    foreach (string oname in fname) {
     Tpersonnes tmp_personnes = new Tpersonnes();
@@ -60,6 +63,7 @@ public class LoadingForm : Form
     tmp_personnes.ExtensionName = gFile.Fileclass(oname);    
     tmp_personnes.FilePath = oname;
     personnes.Add(tmp_personnes);
+    Invoke((MethodInvoker)delegate {
     for (int i = 0; i < F1.GxslistView1.Items.Count; i++)
     {
       ///如果文件名被重复添加，则取消重复的文件
@@ -78,8 +82,10 @@ public class LoadingForm : Form
     }
     progressBar1.Value = list+n+1;
     label3.Text = ((n+1)*50/list+50).ToString()+"%";
+    });
     n++;
    }
+   Invoke((MethodInvoker)delegate {
    label1.Text = "开始载入文件";
    progressBar1.Value=0;
    // The bar is sized from what is left after duplicates are dropped. If nothing is left,
@@ -91,16 +97,16 @@ public class LoadingForm : Form
    F1.OFD.Dispose();
    personnes.Clear();
    Close();
+   });
    thread.Abort();
   }
   private void folderThread() {
-   Control.CheckForIllegalCrossThreadCalls  = false;    
-   label1.Text = "正在分析文件";
+   Invoke((MethodInvoker)delegate { label1.Text = "正在分析文件"; });
    DirectoryInfo Folder = new DirectoryInfo(F1.FBD.SelectedPath);
    // This counts the same files that GetFiles("*.*") walks below. An empty folder skips the loop,
    // so no division by zero happens.
    int filecount = Directory.GetFiles(F1.FBD.SelectedPath).Length;
-   progressBar1.Maximum = filecount;
+   Invoke((MethodInvoker)delegate { progressBar1.Maximum = filecount; });
    int n=0;
    foreach (FileInfo NextFile in Folder.GetFiles("*.*")) {
     Tpersonnes tmp_personnes = new Tpersonnes();
@@ -112,6 +118,7 @@ public class LoadingForm : Form
     tmp_personnes.ExtensionName = gFile.Fileclass(NextFile.FullName);
     tmp_personnes.FilePath = NextFile.FullName;
     personnes.Add(tmp_personnes);
+    Invoke((MethodInvoker)delegate {
     for (int i = 0; i < F1.GxslistView1.Items.Count; i++)
     {
       ///如果文件名被重复添加，则取消重复的文件
@@ -129,8 +136,10 @@ public class LoadingForm : Form
     // 25..100%.
     progressBar1.Value = n;
     label3.Text = ((n+1)*100/filecount).ToString()+"%";
+    });
     n++;
    }
+   Invoke((MethodInvoker)delegate {
    label1.Text = "开始载入文件";
    progressBar1.Value=0;
    progressBar1.Maximum = personnes.Count;//加载30个文件，滚动条加载30个
@@ -140,6 +149,7 @@ public class LoadingForm : Form
    F1.FBD.Dispose();
    personnes.Clear();
    Close();
+   });
    thread.Abort();
   }
   private void loadingfile() {
@@ -168,14 +178,15 @@ public class LoadingForm : Form
   }
   void LoadingForm_Load(object sender, EventArgs e) {
    // 0 loads the file dialog's selection and 1 loads the folder. Any other value starts no thread.
+   // The thread starts once the window is made, so that its Invoke calls run on this thread.
    switch(F1.loadingfile){
     case 0:
      thread = new Thread(new ThreadStart(fileThread));  
-     thread.Start();
+     BeginInvoke((MethodInvoker)thread.Start);
      break;
     case 1:
      thread = new Thread(new ThreadStart(folderThread)); 
-     thread.Start();
+     BeginInvoke((MethodInvoker)thread.Start);
      break;
    }
   }

@@ -19,9 +19,13 @@ public class MainFormTests : IDisposable
    File.SetLastWriteTime(path, time);
    return path;
   }
+  // Loads as the buttons do, and checks that the count label changed on this thread, which made the windows.
   void Load(int loadingfile) {
    f.loadingfile = loadingfile;
+   int changedOn = Thread.CurrentThread.ManagedThreadId;
+   f.Controls["label1"].TextChanged += delegate { changedOn = Thread.CurrentThread.ManagedThreadId; };
    new LoadingForm(f).ShowDialog();
+   Assert.Equal(Thread.CurrentThread.ManagedThreadId, changedOn);
   }
   string Cell(int row, int column) { return f.GxslistView1.Items[row].SubItems[column].Text; }
   // Answers the duplicate question that LoadingForm's worker thread asks, once it is on the screen:
