@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Text;
+using System.Globalization;
 using System.IO;
 
 namespace phototime
@@ -69,24 +70,33 @@ namespace phototime
                 fs_source_file.Position = 0;
                 // Decoding is done with validation turned off, which keeps the load fast because
                 // only the metadata is read.
-                Image image = Image.FromStream(fs_source_file, true, false);
-                PropertyItem[] propertyIteml = image.PropertyItems;
-                Encoding asciiEncoding = Encoding.ASCII;
-                for (int i = 0; i < propertyIteml.Length; i++)
+                // A file whose header looks like a picture but whose data does not decode, corrupt
+                // or cut short, has no capture time to read, so the file time below is used.
+                try
                 {
-                    PropertyItem temppropertyItem = propertyIteml[i];
-                    // Tag 0x9003 holds the EXIF capture time as ASCII text in the form "yyyy:MM:dd
-                    // HH:mm:ss". If the tag repeats, the last value is kept.
-                    if (propertyIteml[i].Id == 0x9003)
+                    Image image = Image.FromStream(fs_source_file, true, false);
+                    PropertyItem[] propertyIteml = image.PropertyItems;
+                    Encoding asciiEncoding = Encoding.ASCII;
+                    for (int i = 0; i < propertyIteml.Length; i++)
                     {
-                        result = asciiEncoding.GetString(temppropertyItem.Value);
+                        PropertyItem temppropertyItem = propertyIteml[i];
+                        // Tag 0x9003 holds the EXIF capture time as ASCII text in the form "yyyy:MM:dd
+                        // HH:mm:ss". If the tag repeats, the last value is kept.
+                        if (propertyIteml[i].Id == 0x9003)
+                        {
+                            result = asciiEncoding.GetString(temppropertyItem.Value);
+                        }
                     }
+                    image.Dispose();
                 }
-                image.Dispose();
-                // When there is no capture tag, the earlier of the creation time and the
-                // last-write time is used. A copied file can have a creation time later than its
-                // write time.
-                if (result == string.Empty)
+                catch (ArgumentException)
+                {
+                }
+                // When there is no capture tag, or it holds no time (blank or all zeros, as some
+                // cameras write), the earlier of the creation time and the last-write time is used.
+                // A copied file can have a creation time later than its write time.
+                DateTime shot;
+                if (!DateTime.TryParseExact(result.TrimEnd('\0'), "yyyy:MM:dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out shot))
                 {
                     FileInfo info = new FileInfo(filePath);
                     if (info.CreationTime < info.LastWriteTime)
@@ -158,8 +168,8 @@ namespace phototime
             // 12:00:00" into "2010-05-03 12:00:00" while the time colons stay.
             NewStr.Replace(":", "-", 4, 1);
             NewStr.Replace(":", "-", 7, 1);
-            // ToDateTime throws if the text cannot be parsed, including the EXIF value's trailing
-            // null character.
+            // ToDateTime throws if the text cannot be parsed; the EXIF value's trailing null
+            // character is allowed.
             DateTime DateTime = System.Convert.ToDateTime(NewStr.ToString());
             string FormatStr = DateTime.ToString("yyyy-MM-dd HH:mm:ss");
             return FormatStr;
