@@ -28,7 +28,7 @@ public class MainFormTests : IDisposable
    Assert.Equal(Thread.CurrentThread.ManagedThreadId, changedOn);
   }
   string Cell(int row, int column) { return f.GxslistView1.Items[row].SubItems[column].Text; }
-  // Answers the duplicate question that LoadingForm's worker thread asks, once it is on the screen:
+  // Answers the duplicate question that LoadingForm asks, once it is on the screen:
   // Mono's message box hangs when it is closed while it is still being mapped.
   void Answer(DialogResult result) {
    new Thread(() => {
