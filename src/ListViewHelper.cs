@@ -33,7 +33,7 @@ namespace phototime
                 }
             }
 
-            ((System.Windows.Forms.ListView)sender).Sort();
+            lv.Sort();
         }
     }
 }
