@@ -21,14 +21,11 @@ namespace phototime
                 BinaryReader br = new BinaryReader(fs);
                 String fileclass = "";
                 Byte buffer;
-                Byte[] b = new Byte[2];
                 buffer = br.ReadByte();
-                b[0] = buffer;
                 // The two header bytes are joined as decimal text, so bytes 0xFF 0xD8 give
                 // "255216". Only the first two bytes are compared.
                 fileclass = buffer.ToString();
                 buffer = br.ReadByte();
-                b[1] = buffer;
                 fileclass += buffer.ToString();
                 switch (fileclass)
                 {
