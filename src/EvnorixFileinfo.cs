@@ -72,16 +72,15 @@ namespace phototime
                 try
                 {
                     Image image = Image.FromStream(fs_source_file, true, false);
-                    PropertyItem[] propertyIteml = image.PropertyItems;
+                    PropertyItem[] propertyItems = image.PropertyItems;
                     Encoding asciiEncoding = Encoding.ASCII;
-                    for (int i = 0; i < propertyIteml.Length; i++)
+                    for (int i = 0; i < propertyItems.Length; i++)
                     {
-                        PropertyItem temppropertyItem = propertyIteml[i];
                         // Tag 0x9003 holds the EXIF capture time as ASCII text in the form "yyyy:MM:dd
                         // HH:mm:ss". If the tag repeats, the last value is kept.
-                        if (propertyIteml[i].Id == 0x9003)
+                        if (propertyItems[i].Id == 0x9003)
                         {
-                            result = asciiEncoding.GetString(temppropertyItem.Value);
+                            result = asciiEncoding.GetString(propertyItems[i].Value);
                         }
                     }
                     image.Dispose();
