@@ -131,16 +131,15 @@ namespace phototime
         {
             System.IO.FileInfo FileInfo = new FileInfo(filePath);
             string StrFileSize = string.Empty;
-            long lngTemp = FileInfo.Length;
             if (FileInfo.Length >= 1048576)
             {
                 // Sizes of 1 MB and above are shown in MB to two decimals, so 1572864 bytes gives
                 // "1.5MB".
-                StrFileSize = Math.Round(Convert.ToDouble(lngTemp / 1048576.00), 2).ToString() + "MB";
+                StrFileSize = Math.Round(FileInfo.Length / 1048576.00, 2).ToString() + "MB";
             }
             else if (FileInfo.Length >= 1024)
             {
-                StrFileSize = Math.Round(Convert.ToDouble(lngTemp / 1024.00), 2).ToString() + "KB";
+                StrFileSize = Math.Round(FileInfo.Length / 1024.00, 2).ToString() + "KB";
             }
             else
             {
