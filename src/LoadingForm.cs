@@ -31,26 +31,26 @@ public class LoadingForm : Form
   }
   List<Tpersonnes> personnes= new List<Tpersonnes>();
   EvnorixFileinfo gFile = new EvnorixFileinfo();
-  public LoadingForm(MainForm Loading) {
+  public LoadingForm(MainForm mainForm) {
    InitializeComponent();
-   F1 = Loading;
+   F1 = mainForm;
   }
   public void fileThread() {
    // The files are read on this worker thread; every change to a window runs on the window's own
    // thread through Invoke.
    Invoke((MethodInvoker)delegate { label1.Text = "正在分析文件"; });
-   int list = F1.OFD.SafeFileNames.Count();
+   int filecount = F1.OFD.SafeFileNames.Count();
    // Reading the names fills the first half of the bar and analysing fills the second. With 4
    // files, values 1..4 show 25..100% here and 5..8 show 62..150% below.
-   Invoke((MethodInvoker)delegate { progressBar1.Maximum = list*2; });
-   string[] fname = new string[list];
+   Invoke((MethodInvoker)delegate { progressBar1.Maximum = filecount*2; });
+   string[] fname = new string[filecount];
    int n=0;
-   for(int j=0; j<list; j++){
+   for(int j=0; j<filecount; j++){
     fname[j] = F1.OFD.FileNames[j];
     Invoke((MethodInvoker)delegate {
     progressBar1.Value = j+1;
     // Integer math: j=0 of 3 files gives 1*50/3 = 16%.
-    label3.Text = ((j+1)*50/list).ToString()+"%";
+    label3.Text = ((j+1)*50/filecount).ToString()+"%";
     });
    }
    foreach (string oname in fname) {
@@ -80,8 +80,8 @@ public class LoadingForm : Form
       }
      }
     }
-    progressBar1.Value = list+n+1;
-    label3.Text = ((n+1)*50/list+50).ToString()+"%";
+    progressBar1.Value = filecount+n+1;
+    label3.Text = ((n+1)*50/filecount+50).ToString()+"%";
     });
     n++;
    }
