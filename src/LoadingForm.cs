@@ -41,7 +41,7 @@ public class LoadingForm : Form
    Invoke((MethodInvoker)delegate { label1.Text = "正在分析文件"; });
    int filecount = F1.OFD.SafeFileNames.Count();
    // Reading the names fills the first half of the bar and analysing fills the second. With 4
-   // files, values 1..4 show 25..100% here and 5..8 show 62..150% below.
+   // files, values 1..4 show 12..50% here and 5..8 show 62..100% below.
    Invoke((MethodInvoker)delegate { progressBar1.Maximum = filecount*2; });
    string[] fname = new string[filecount];
    int n=0;
